@@ -1,0 +1,4 @@
+public partial class Host
+{
+	void Fire( string[] args ) { throw new System.NotImplementedException("[battle]"); }
+}

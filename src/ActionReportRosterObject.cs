@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ActionReportRosterObject : MonoBehaviour {
+	public SpriteText statusPointsAllies;
+	public SpriteText statusPointsAxis;
+}

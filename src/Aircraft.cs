@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Aircraft : MonoBehaviour {
+	public float timerLong;
+	public ParticleSystem[] smoke;
+}

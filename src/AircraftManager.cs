@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AircraftManager : MonoBehaviour {
+	public bool[] alliesAerialTorpsUsed;
+	public bool[] axisAerialTorpsUsed;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WarBar : MonoBehaviour {
+	public PackedSprite[] bars;
+	public Color[] colors;
+}

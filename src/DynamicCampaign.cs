@@ -3982,7 +3982,7 @@ public class DynamicCampaign : MonoBehaviour {
 			uifunctions.campaignSelectScreen.SetActive(false);
 			campaignVerify.SetActive(true);
 			string navyname = "Royal Navy";
-			if ( campaignPlaying == 3 || campaignPlaying == 4 ) navyname = "Kriegsmarine";
+			if ( campaignPlaying == 4 || campaignPlaying == 5 ) navyname = "Kriegsmarine";
 			campaignVerifyText.Text = "Starting a new game will replace existing\n" + navyname + " Save Game.\nContinue?";
 		} else {
 			uifunctions.chainSelectScreen.SetActive(false);

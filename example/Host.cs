@@ -229,8 +229,8 @@ endLevelScreen: victoryText previousTotal totalPoints earnedPoints victoryStars 
 		case "zone": dc.zoneButton[int.Parse(w[1])].Click(); break;
 		case "row":
 			ShipRosterObject row = ((UIScrollList)Field(w[1])).items[int.Parse(w[2])].GetComponent<ShipRosterObject>();
-			if ( row.shipToggle.gameObject.activeSelf ) row.shipToggle.Click();
-			else row.shipToggle2.Click();
+			if ( row.shipToggle2.gameObject.activeSelf ) row.shipToggle2.Click();
+			else row.shipToggle.Click();
 			break;
 		case "state": ((UIStateToggleBtn)Field(w[1])).SetToggleState(int.Parse(w[2])); break;
 		case "fire": Fire(w.Skip(1).ToArray()); break;
@@ -268,7 +268,7 @@ endLevelScreen: victoryText previousTotal totalPoints earnedPoints victoryStars 
 		ShipRosterObject row = go.GetComponent<ShipRosterObject>();
 		ActionReportRosterObject report = go.GetComponent<ActionReportRosterObject>();
 		if ( row != null ) {
-			UIButton b = row.shipToggle.gameObject.activeSelf ? row.shipToggle : row.shipToggle2;
+			UIButton b = row.shipToggle2.gameObject.activeSelf ? row.shipToggle2 : row.shipToggle;
 			sb.AppendLine(pad + "- " + string.Join(" | ", new[]{ row.shipName, row.shipClass, row.shipDamage, row.shipLocation }.Select(t => t.Text.Trim())) + " [" + ColorName(b.Color) + "]");
 			return;
 		}

@@ -106,6 +106,7 @@ endLevelScreen: victoryText previousTotal totalPoints earnedPoints victoryStars 
 		}
 		using ( JsonDocument data = JsonDocument.Parse(File.ReadAllText(Path.Combine(dataFolder, "database.json"))) ) Populate(h.database, data.RootElement);
 		h.dc.warbar.colors = new Color[]{ h.dc.colorGray, h.dc.colorRed };
+		h.dc.assignPatrol.SetColor(h.dc.colorGray);
 		for ( int i = 0; i < 45; i++ ) {
 			Vector2 c = h.dc.zoneCoordinates[i];
 			h.dc.zoneButton[i].transform.localPosition = new Vector3(c.x * 20f - c.y * 10f, -c.y * 17f, 0f);

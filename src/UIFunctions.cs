@@ -143,9 +143,13 @@ public class UIFunctions : MonoBehaviour {
 		dc.playerShipClasses[slot] = ship.classID;
 		dc.playerShipInstances[slot] = dc.currentShipInstance + dc.nextFifty * 50;
 		dc.playerShipLocations[slot] = dc.currentZone;
-		dc.playerShipStatus[slot] = 1;
-		if ( dc.assignToFleet ) dc.playerShipStatus[slot] = 0;
+		dc.playerShipStatus[slot] = 0;
 		dc.playerShipRepairTime[slot] = 0;
+		//Not assigned to the fleet: the ship waits in the patrol list, whose ships all count down a turn
+		if ( !dc.assignToFleet ) {
+			dc.playerShipStatus[slot] = 1;
+			dc.playerShipRepairTime[slot] = 1;
+		}
 		dc.playerShipMoves[slot] = 0;
 		dc.playerXP[slot] = 0f;
 		dc.playerPrimaryAmmo[slot] = ship.primaryAmmo;

@@ -20,6 +20,8 @@ public static class Program
 				while ( e.InnerException != null ) e = e.InnerException;
 				Console.WriteLine("error: " + e.Message);
 			}
+			foreach ( string entry in host.log ) Console.WriteLine(entry);
+			host.log.Clear();
 			Console.Write(host.Screen());
 		}
 	}

@@ -123,9 +123,7 @@ public class CampaignTests
 		host.Run("zone 9");
 		host.Run("row playerList 0");
 		host.Run("zone 8");
-		for ( int i = 0; i < 20 && host.dc.campaignTurn == 0; i++ ) {
-			host.Run(host.dc.rndEventPage.activeSelf ? "CloseEvent" : host.dc.combatBox.activeSelf ? "AutoResolveEncounter" : host.ui.endLevelScreen.gameObject.activeSelf ? "EndLevelContinue" : "NextTurn");
-		}
+		Scenes.PlayTurns(host, 1);
 		Assert.Equal(1, host.dc.campaignTurn);
 		Assert.Equal("Week 1 September  1939", host.dc.globalDate.Text);
 		Assert.All(host.dc.playerShipMoves, m => Assert.Equal(0, m));
@@ -152,8 +150,7 @@ public class CampaignTests
 		dc.playerShipStatus[0] = 1;
 		dc.playerPrimaryAmmo[0] = 0;
 		dc.p0d[29] = 140;
-		dc.encounterInZonesDone = Enumerable.Repeat(-1, 45).ToArray();
-		dc.pAirAttack = dc.eAirAttack = dc.airchecked = true;
+		Scenes.Quiet(dc);
 		host.Run("NextTurn");
 		Assert.Equal(-1, dc.playerShipRepairTime[0]);
 		Assert.Equal(0, dc.playerShipStatus[0]);
@@ -201,8 +198,7 @@ public class CampaignTests
 		Host host = Scenes.NewCampaign("Camp1");
 		DynamicCampaign dc = host.dc;
 		dc.campaignTurn = dc.norwayOwned;
-		dc.encounterInZonesDone = Enumerable.Repeat(-1, 45).ToArray();
-		dc.pAirAttack = dc.eAirAttack = dc.airchecked = true;
+		Scenes.Quiet(dc);
 		host.Run("NextTurn");
 		Assert.True(dc.rndEventPage.activeSelf);
 		Assert.Equal("Norway", dc.rndEventTitle.Text);

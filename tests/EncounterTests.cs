@@ -198,8 +198,7 @@ public class EncounterTests
 		Host host = Scenes.NewCampaign("Camp1");
 		DynamicCampaign dc = host.dc;
 		dc.campaignTurn = 31;
-		dc.encounterInZonesDone = Enumerable.Repeat(-1, 45).ToArray();
-		dc.pAirAttack = dc.eAirAttack = dc.airchecked = true;
+		Scenes.Quiet(dc);
 		host.Run("NextTurn");
 		Assert.True(dc.campaignOver);
 		Assert.Equal("Battle of the Atlantic LITE Complete", dc.rndEventTitle.Text);
@@ -211,8 +210,7 @@ public class EncounterTests
 		Host again = Scenes.Build(2, true);
 		again.Run("Camp0");
 		Assert.True(again.dc.campaignTurn < 32);
-		again.dc.encounterInZonesDone = Enumerable.Repeat(-1, 45).ToArray();
-		again.dc.pAirAttack = again.dc.eAirAttack = again.dc.airchecked = true;
+		Scenes.Quiet(again.dc);
 		again.dc.campaignTurn = 31;
 		again.Run("NextTurn");
 		Assert.True(again.dc.campaignOver);

@@ -2,13 +2,6 @@ using Xunit;
 
 public class SaveTests
 {
-	static void PlayTurns( Host host, int turns )
-	{
-		for ( int i = 0; i < 100 && host.dc.campaignTurn < turns; i++ ) {
-			host.Run(host.dc.rndEventPage.activeSelf ? "CloseEvent" : host.dc.combatBox.activeSelf ? "AutoResolveEncounter" : host.ui.endLevelScreen.gameObject.activeSelf ? "EndLevelContinue" : "NextTurn");
-		}
-	}
-
 	[Fact]
 	public void ContinueGivesBackTheSavedCampaign()
 	{
@@ -17,7 +10,7 @@ public class SaveTests
 		first.Run("row playerList 0");
 		first.Run("zone 8");
 		first.dc.p3d[29] = 90;
-		PlayTurns(first, 2);
+		Scenes.PlayTurns(first, 2);
 		DynamicCampaign saved = first.dc;
 		Host again = Scenes.Build(9, true);
 		again.Run("Camp0");

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.IO;
 using UnityEngine;
 
@@ -18,5 +19,20 @@ public static class Scenes
 		host.Run(camp);
 		host.Run("CampaignVerifyYES");
 		return host;
+	}
+
+	// Plays on, answering each event, encounter and end-of-level screen, until the given turn.
+	public static void PlayTurns( Host host, int turns )
+	{
+		for ( int i = 0; i < 100 && host.dc.campaignTurn < turns; i++ ) {
+			host.Run(host.dc.rndEventPage.activeSelf ? "CloseEvent" : host.dc.combatBox.activeSelf ? "AutoResolveEncounter" : host.ui.endLevelScreen.gameObject.activeSelf ? "EndLevelContinue" : "NextTurn");
+		}
+	}
+
+	// No encounter, merchant attack, air attack or port raid this turn.
+	public static void Quiet( DynamicCampaign dc )
+	{
+		dc.encounterInZonesDone = Enumerable.Repeat(-1, 45).ToArray();
+		dc.pAirAttack = dc.eAirAttack = dc.airchecked = true;
 	}
 }

@@ -128,6 +128,7 @@ public class CampaignTests
 		Assert.Equal("Week 1 September  1939", host.dc.globalDate.Text);
 		Assert.All(host.dc.playerShipMoves, m => Assert.Equal(0, m));
 		Assert.False(host.dc.rndEventPage.activeSelf);
+		Assert.True(host.dc.GetNumberInGroup(host.dc.enemyShipClasses) > 20);
 	}
 
 	[Fact]
@@ -142,7 +143,7 @@ public class CampaignTests
 	}
 
 	[Fact]
-	public void RepairCountdownFreesTheShipAtFullStrength()
+	public void EndOfTurnFreesRepairedShipsAtFullStrengthAndFillsTheWarBar()
 	{
 		Host host = Scenes.NewCampaign("Camp1");
 		DynamicCampaign dc = host.dc;
@@ -150,8 +151,10 @@ public class CampaignTests
 		dc.playerShipStatus[0] = 1;
 		dc.playerPrimaryAmmo[0] = 0;
 		dc.p0d[29] = 140;
+		dc.pMerchantTons = 3000000;
 		Scenes.Quiet(dc);
 		host.Run("NextTurn");
+		Assert.Equal(2, dc.warbar.bars.Count(b => b.Color == dc.warbar.colors[1]));
 		Assert.Equal(-1, dc.playerShipRepairTime[0]);
 		Assert.Equal(0, dc.playerShipStatus[0]);
 		Assert.Equal(0, dc.p0d[29]);

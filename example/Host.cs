@@ -195,7 +195,8 @@ endLevelScreen: victoryText previousTotal totalPoints earnedPoints victoryStars 
 		MonoBehaviour.invokes.Clear();
 		foreach ( KeyValuePair<MonoBehaviour, string> i in invokes ) if ( i.Key.gameObject.activeInHierarchy ) Call(i.Key, i.Value);
 		StartAll();
-		foreach ( MonoBehaviour b in LiveBehaviours() ) Call(b, "FixedUpdate");
+		List<MonoBehaviour> live = LiveBehaviours();
+		foreach ( MonoBehaviour b in live ) Call(b, "FixedUpdate");
 		foreach ( GameObject go in GameObject.all.ToArray() ) {
 			Rigidbody rb = go.rigidbody;
 			if ( rb == null || !go.activeInHierarchy ) continue;
@@ -203,8 +204,8 @@ endLevelScreen: victoryText previousTotal totalPoints earnedPoints victoryStars 
 			rb.force = Vector3.zero;
 			rb.transform.position = rb.transform.position + rb.velocity * Time.fixedDeltaTime;
 		}
-		foreach ( MonoBehaviour b in LiveBehaviours() ) Call(b, "Update");
-		foreach ( MonoBehaviour b in LiveBehaviours() ) Call(b, "LateUpdate");
+		foreach ( MonoBehaviour b in live ) Call(b, "Update");
+		foreach ( MonoBehaviour b in live ) Call(b, "LateUpdate");
 	}
 
 	static List<MonoBehaviour> LiveBehaviours()

@@ -43,6 +43,7 @@ public class UIFunctions : MonoBehaviour {
 	public void BackToMain()
 	{
 		dynamiccampaign.campaignZones.SetActive(false);
+		GameDataManager.ActiveShip = 0;
 	}
 
 	// The LITE version's end: shows page marketingBoxPageNumber of the marketing box.
@@ -81,7 +82,12 @@ public class UIFunctions : MonoBehaviour {
 	public void CheckShipDate()
 	{
 		int[] availability = database.rnClassAvailability;
-		if ( GameDataManager.playerNavy == 1 ) availability = database.kmClassAvailability;
+		DatabaseShipData[] ships = database.rnDatabaseShipData;
+		if ( GameDataManager.playerNavy == 1 ) {
+			availability = database.kmClassAvailability;
+			ships = database.kmDatabaseShipData;
+		}
+		GameDataManager.enemyvesselsonlevel[0].shipData = ships[GameDataManager.ActiveShip];
 		int turn = availability[GameDataManager.ActiveShip];
 		dynamiccampaign.availableDate.Text = string.Empty;
 		if ( turn > dynamiccampaign.campaignTurn ) dynamiccampaign.availableDate.Text = "Available " + dynamiccampaign.DateCalculator(turn);
@@ -113,7 +119,6 @@ public class UIFunctions : MonoBehaviour {
 		}
 		int i = (System.Array.IndexOf(order, GameDataManager.ActiveShip) + step + order.Length) % order.Length;
 		GameDataManager.ActiveShip = order[i];
-		GameDataManager.enemyvesselsonlevel[0].shipData = ships[order[i]];
 		ShipPanelInit(ships[order[i]]);
 		CheckShipDate();
 		dynamiccampaign.nextFifty = 0;

@@ -31,7 +31,7 @@ public class CampaignTests
 	}
 
 	[Fact]
-	public void DefaultShipsToggleStartsWithNoShipsAndExtraRenownInTheShipyard()
+	public void DefaultShipsToggleStartsWithNoShipsAndExtraRenownInTheShipyardOfThePlayersNavy()
 	{
 		Host host = Scenes.Build();
 		host.Run("Camp4");
@@ -41,6 +41,13 @@ public class CampaignTests
 		Assert.Equal(280000, host.dc.currentRenown);
 		Assert.Equal(16, host.dc.currentZone);
 		Assert.True(host.dc.fleetManager.activeSelf);
+		Assert.StartsWith("BB\n42,000 tons", host.ui.shipPanel.Text);
+		host.Run("NextShipClass");
+		host.Run("BackToMain");
+		host.Run("Camp2");
+		host.Run("CampaignVerifyYES");
+		Assert.StartsWith("BB\n35,000 tons", host.ui.shipPanel.Text);
+		Assert.Equal(host.database.rnDatabaseShipData[0].instancesInClass[0], host.ui.shipname.Text);
 	}
 
 	[Fact]

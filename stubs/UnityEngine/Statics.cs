@@ -45,6 +45,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static string persistentDataPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "NavalCampaign");
+		public static string persistentDataPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData, System.Environment.SpecialFolderOption.Create), "NavalCampaign");
 	}
 }

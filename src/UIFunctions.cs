@@ -112,15 +112,11 @@ public class UIFunctions : MonoBehaviour {
 	void StepShipClass( int step )
 	{
 		int[] order = database.rnRenderOrder;
-		DatabaseShipData[] ships = database.rnDatabaseShipData;
-		if ( GameDataManager.playerNavy == 1 ) {
-			order = database.kmRenderOrder;
-			ships = database.kmDatabaseShipData;
-		}
+		if ( GameDataManager.playerNavy == 1 ) order = database.kmRenderOrder;
 		int i = (System.Array.IndexOf(order, GameDataManager.ActiveShip) + step + order.Length) % order.Length;
 		GameDataManager.ActiveShip = order[i];
-		ShipPanelInit(ships[order[i]]);
 		CheckShipDate();
+		ShipPanelInit(GameDataManager.enemyvesselsonlevel[0].shipData);
 		dynamiccampaign.nextFifty = 0;
 		dynamiccampaign.PopulateShipClassInstances();
 	}

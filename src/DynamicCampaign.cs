@@ -299,6 +299,7 @@ public class DynamicCampaign : MonoBehaviour {
 	void Start()
 	{
 		dateTime = new int[]{ 0, 9, 1939 };
+		hasPort[10] = -1; hasPort[22] = -1;
 		int i = 0;
 		foreach ( UIButton b in zoneButton ) {
 			b.Data = i;
@@ -981,7 +982,7 @@ public class DynamicCampaign : MonoBehaviour {
 			if ( enemyWarships > 10 ) enemyWarships = 10;
 			if ( GameDataManager.playerNavy == 1 ) {
 				if ( convoyZones[currentZone] > 0f ) {
-					if ( Random.value < 2f ) eConvoyMerchants = Random.Range(0,11-enemyWarships);
+					if ( Random.value < 0.3f ) eConvoyMerchants = Random.Range(0,11-enemyWarships);
 				} else {
 					if ( Random.value < 0.05f ) {
 						if ( currentZone != 0 && currentZone != 1 && currentZone != 6 && currentZone != 7 && currentZone != 16 && currentZone != 17 ) eConvoyMerchants = Random.Range(0,11-enemyWarships);
@@ -1307,6 +1308,7 @@ public class DynamicCampaign : MonoBehaviour {
 					playerShipInstances[shipRoster.shipIndex] = -1;
 					playerShipLocations[shipRoster.shipIndex] = -1;
 					playerShipRepairTime[shipRoster.shipIndex] = 0;
+					playerShipStatus[shipRoster.shipIndex] = 0;
 				}
 			}
 			GenerateShipIndexOrder(GameDataManager.playerNavy);
@@ -3902,9 +3904,9 @@ public class DynamicCampaign : MonoBehaviour {
 		campaignPlaying = 0;
 		pearlHarbour = false;
 		GameDataManager.playerNavy = 0;
-		LoadCampaign();
 		playerDatabaseShipData = uifunctions.database.rnDatabaseShipData;
 		enemyDatabaseShipData = uifunctions.database.kmDatabaseShipData;
+		LoadCampaign();
 		campaignZones.SetActive(true);
 		SetWarBar();
 		map.localPosition = new Vector3(-59.114f,-69.257f,map.localPosition.z);
@@ -3941,9 +3943,9 @@ public class DynamicCampaign : MonoBehaviour {
 		campaignPlaying = 3;
 		pearlHarbour = false;
 		GameDataManager.playerNavy = 1;
-		LoadCampaign();
 		playerDatabaseShipData = uifunctions.database.kmDatabaseShipData;
 		enemyDatabaseShipData = uifunctions.database.rnDatabaseShipData;
+		LoadCampaign();
 		campaignZones.SetActive(true);
 		SetWarBar();
 		map.localPosition = new Vector3(-107.081f,-82.993f,map.localPosition.z);

@@ -291,7 +291,7 @@ public class Projectile : MonoBehaviour
         }
         if (this.weaponType < 0 && this.explodeSprite != 0 && this.explodeSprite < 10)
         {
-            this.torpedoTotalRunTime = 5f;
+            this.timerProjectile = 5f;
             this.CreateExplosionEffect(this.projectileCalibre);
             this.explodeSprite = 10;
         }

@@ -108,7 +108,7 @@ public class BattleTests
 		Assert.True(Logged(host, "splashSmall at (0.7"));
 		Fire("type=-1 hit=3", host);
 		Assert.True(Logged(host, "frame 3: impact at"));
-		Assert.True(Logged(host, "frame 3000: shell gone"));
+		Assert.True(Logged(host, "frame 255: shell gone"));
 	}
 
 	[Fact]

@@ -97,6 +97,14 @@ public class PortTests
 		Assert.Equal(-1, dc.playerShipClasses[ship]);
 		Assert.Equal(2, dc.portList.items.Count);
 		Assert.Equal("19/30", dc.fleetNumber[0].Text);
+		// A ship released from the repair list leaves its slot free, off the repair map.
+		int repaired = dc.activePortRosterObjects[0].shipIndex;
+		host.Run("row portList 0");
+		host.Run("RepairShips");
+		host.Run("row patrolList 0");
+		host.Run("ReleaseShipsY");
+		host.Run("FilterR");
+		Assert.Equal(0, dc.playerShipStatus[repaired]);
 	}
 
 	[Fact]

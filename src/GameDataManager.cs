@@ -16,7 +16,6 @@ public class GameDataManager : MonoBehaviour {
 	public static float windY;
 	public static bool windOnShells;
 	public static float currentvolume = 1f;
-	public static int CurrentAction;
 	public static GameObject currentProjectile;
 	public static int currentProjectileType;
 	public static bool HUDActive;

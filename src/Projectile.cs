@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -61,7 +60,6 @@ public class Projectile : MonoBehaviour
         // Start runs on each pooled spawn, so every flag and timer is reset here for reuse;
         // startPosition is later used to measure shot range.
         this.startPosition = base.transform.position;
-        int currentAction = GameDataManager.CurrentAction;
         this.alreadyHit = 0;
         this.explodeSprite = 0;
         this.waterHit = false;
@@ -96,7 +94,7 @@ public class Projectile : MonoBehaviour
     {
         if (this.weaponType == 0 && this.torpedoSplash)
         {
-            float @float = this.wakeSurfaceRenderer.material.GetFloat("_MMultiplier");
+            float wakeMultiplier = this.wakeSurfaceRenderer.material.GetFloat("_MMultiplier");
             if (this.alreadyHit == 0)
             {
                 // Surfaced torpedoes move forward at a fixed rate and are levelled to their
@@ -107,12 +105,11 @@ public class Projectile : MonoBehaviour
             else
             {
                 // After a hit the wake fades by 0.5 per second instead of growing.
-                this.wakeSurfaceRenderer.material.SetFloat("_MMultiplier", @float - 0.5f * Time.fixedDeltaTime);
+                this.wakeSurfaceRenderer.material.SetFloat("_MMultiplier", wakeMultiplier - 0.5f * Time.fixedDeltaTime);
             }
             if (this.guidanceActive)
             {
                 this.torpedoGuidance.transform.LookAt(this.targetposition);
-                float y = this.torpedoGuidance.transform.localEulerAngles.y;
                 base.transform.rotation = Quaternion.RotateTowards(base.transform.rotation, this.torpedoGuidance.transform.rotation, this.torpedoTurnSpeed * 1.5f);
                 // Guidance stops once the heading is within 0.02 degrees of the target bearing or
                 // the torpedo is within 1 unit of the target.
@@ -121,9 +118,9 @@ public class Projectile : MonoBehaviour
                     this.guidanceActive = false;
                 }
             }
-            else if (@float < Environment.whiteLevel.r)
+            else if (wakeMultiplier < Environment.whiteLevel.r)
             {
-                this.wakeSurfaceRenderer.material.SetFloat("_MMultiplier", @float + 0.1f * Time.fixedDeltaTime);
+                this.wakeSurfaceRenderer.material.SetFloat("_MMultiplier", wakeMultiplier + 0.1f * Time.fixedDeltaTime);
             }
             this.torpedoTotalRunTime -= Time.deltaTime * 1.5f;
             // Running out of run time destroys the torpedo only while its lifetime is still
@@ -136,25 +133,25 @@ public class Projectile : MonoBehaviour
         }
         else if (this.weaponType == 5 && this.alreadyHit == 0 && this.guidanceActive)
         {
-            Vector3 to = this.targetposition - base.transform.position;
-            float num = 0.1f * Time.fixedDeltaTime;
-            Vector3 normalized = Vector3.RotateTowards(this.torpedoGuidance.transform.forward, to, num, 0f);
-            this.torpedoGuidance.transform.rotation = Quaternion.LookRotation(normalized);
-            float num2 = this.torpedoGuidance.transform.localEulerAngles.y;
-            float num3 = this.torpedoGuidance.transform.localEulerAngles.x;
+            Vector3 toTarget = this.targetposition - base.transform.position;
+            float maxTurn = 0.1f * Time.fixedDeltaTime;
+            Vector3 heading = Vector3.RotateTowards(this.torpedoGuidance.transform.forward, toTarget, maxTurn, 0f);
+            this.torpedoGuidance.transform.rotation = Quaternion.LookRotation(heading);
+            float yawError = this.torpedoGuidance.transform.localEulerAngles.y;
+            float pitchError = this.torpedoGuidance.transform.localEulerAngles.x;
             // Euler angles come back in 0 to 360; mapping them to -180 to 180 gives a signed
             // steering error, for example 350 becomes -10.
-            if (num2 > 180f)
+            if (yawError > 180f)
             {
-                num2 -= 360f;
+                yawError -= 360f;
             }
-            if (num3 > 180f)
+            if (pitchError > 180f)
             {
-                num3 -= 360f;
+                pitchError -= 360f;
             }
             // Sideways and vertical force are proportional to the yaw and pitch error, with pitch
             // weighted twice as much.
-            base.rigidbody.AddRelativeForce(num2 * Time.fixedDeltaTime * 2f, -num3 * Time.fixedDeltaTime * 4f, 0f);
+            base.rigidbody.AddRelativeForce(yawError * Time.fixedDeltaTime * 2f, -pitchError * Time.fixedDeltaTime * 4f, 0f);
         }
     }
 
@@ -199,7 +196,6 @@ public class Projectile : MonoBehaviour
             }
         }
         this.currentPosition = base.transform.position;
-        int currentAction = GameDataManager.CurrentAction;
         Quaternion rotation = base.transform.rotation;
         // Shells above the water are turned to face their velocity so they point along the arc.
         if (this.currentPosition.y > 1000f && base.rigidbody.velocity != Vector3.zero)
@@ -255,17 +251,17 @@ public class Projectile : MonoBehaviour
                     // The air-dropped torpedo is swapped for a pooled torpedo placed on the
                     // surface and given forward push; it also becomes the tracked current
                     // projectile.
-                    GameObject gameObject = global::ObjectPoolManager.CreatePooled(this.Torpedo, new Vector3(this.currentPosition.x, 1000f, this.currentPosition.z), Quaternion.Euler(0f, rotation.eulerAngles.y, rotation.eulerAngles.z));
+                    GameObject torpedo = ObjectPoolManager.CreatePooled(this.Torpedo, new Vector3(this.currentPosition.x, 1000f, this.currentPosition.z), Quaternion.Euler(0f, rotation.eulerAngles.y, rotation.eulerAngles.z));
                     this.TorpedoSplash(this.currentPosition);
-                    gameObject.rigidbody.AddRelativeForce(Vector3.forward * 50f);
+                    torpedo.rigidbody.AddRelativeForce(Vector3.forward * 50f);
                     base.rigidbody.velocity = Vector3.zero;
-                    global::ObjectPoolManager.DestroyPooled(base.gameObject);
-                    GameDataManager.currentProjectile = gameObject;
+                    ObjectPoolManager.DestroyPooled(base.gameObject);
+                    GameDataManager.currentProjectile = torpedo;
                     GameDataManager.currentProjectileType = 0;
                 }
                 else if (this.weaponType == 4)
                 {
-                    global::ObjectPoolManager.CreatePooled(this.Explosion[0], new Vector3(this.currentPosition.x, 1000f, this.currentPosition.z), Quaternion.identity);
+                    ObjectPoolManager.CreatePooled(this.Explosion[0], new Vector3(this.currentPosition.x, 1000f, this.currentPosition.z), Quaternion.identity);
                     this.DestroyProjectile();
                 }
                 // Shell hits that got past the splash block still expand the blast zone.
@@ -299,7 +295,7 @@ public class Projectile : MonoBehaviour
         if (!GameDataManager.HUDActive)
         {
             base.rigidbody.velocity = Vector3.zero;
-            global::ObjectPoolManager.DestroyPooled(base.gameObject);
+            ObjectPoolManager.DestroyPooled(base.gameObject);
             return;
         }
         if (this.weaponType == 1)
@@ -311,20 +307,20 @@ public class Projectile : MonoBehaviour
                 if (this.starShell && base.transform.position.y < this.starHeight)
                 {
                     UIFunctions.autoNextTimer = 3f;
-                    GameObject gameObject2 = global::ObjectPoolManager.CreatePooled(this.starshellObject, base.transform.position, Quaternion.Euler(0f, GameDataManager.smokeAngle, 0f));
+                    GameObject starShellBurst = ObjectPoolManager.CreatePooled(this.starshellObject, base.transform.position, Quaternion.Euler(0f, GameDataManager.smokeAngle, 0f));
                     if (GameDataManager.followIJN)
                     {
-                        ManualCameraZoom.target = gameObject2.transform;
+                        ManualCameraZoom.target = starShellBurst.transform;
                     }
                     this.firingVessel.uifunctions.StarShell(base.transform.position);
-                    int num = this.firingVessel.uifunctions.combatai.starshells.Length;
-                    StarShell[] array = new StarShell[num + 1];
-                    for (int i = 0; i < num; i++)
+                    int count = this.firingVessel.uifunctions.combatai.starshells.Length;
+                    StarShell[] starshells = new StarShell[count + 1];
+                    for (int i = 0; i < count; i++)
                     {
-                        array[i] = this.firingVessel.uifunctions.combatai.starshells[i];
+                        starshells[i] = this.firingVessel.uifunctions.combatai.starshells[i];
                     }
-                    array[array.Length - 1] = gameObject2.GetComponent<StarShell>();
-                    this.firingVessel.uifunctions.combatai.starshells = array;
+                    starshells[starshells.Length - 1] = starShellBurst.GetComponent<StarShell>();
+                    this.firingVessel.uifunctions.combatai.starshells = starshells;
                     this.firingVessel.uifunctions.SetStarshellLight();
                     this.DestroyProjectile();
                     return;
@@ -416,7 +412,7 @@ public class Projectile : MonoBehaviour
                     this.shellbox.enabled = true;
                     this.blastzone.collisionvolume.enabled = true;
                     this.firingVessel.torpedoSource.torpedoSlotsUsed[this.torpedoID] = true;
-                    global::ObjectPoolManager.DestroyPooled(base.gameObject);
+                    ObjectPoolManager.DestroyPooled(base.gameObject);
                 }
                 // The turn ends only when every torpedo in the water has finished.
                 if (this.firingVessel.uifunctions.combatai.torpsDone >= this.firingVessel.uifunctions.combatai.totalTorpsinWater)
@@ -453,7 +449,7 @@ public class Projectile : MonoBehaviour
                         this.uifunctions.aircraftmanager.alliesAerialTorpsUsed[this.torpedoID] = true;
                         this.shellbox.enabled = true;
                         this.blastzone.collisionvolume.enabled = true;
-                        global::ObjectPoolManager.DestroyPooled(base.gameObject);
+                        ObjectPoolManager.DestroyPooled(base.gameObject);
                     }
                 }
                 else
@@ -476,7 +472,7 @@ public class Projectile : MonoBehaviour
                         this.uifunctions.aircraftmanager.axisAerialTorpsUsed[this.torpedoID] = true;
                         this.shellbox.enabled = true;
                         this.blastzone.collisionvolume.enabled = true;
-                        global::ObjectPoolManager.DestroyPooled(base.gameObject);
+                        ObjectPoolManager.DestroyPooled(base.gameObject);
                     }
                 }
                 if (this.uifunctions.combatai.torpsDone >= this.uifunctions.combatai.totalTorpsinWater)
@@ -501,7 +497,7 @@ public class Projectile : MonoBehaviour
                 GameDataManager.PlayersTurn = false;
             }
         }
-        global::ObjectPoolManager.DestroyPooled(base.gameObject);
+        ObjectPoolManager.DestroyPooled(base.gameObject);
     }
 
     private void CompleteAction()
@@ -542,25 +538,25 @@ public class Projectile : MonoBehaviour
         // small, below 12 medium and anything else large.
         if (calibre == 0f)
         {
-            global::ObjectPoolManager.CreatePooled(this.torpedoPlume, new Vector3(this.currentPosition.x, 1000f, this.currentPosition.z), Quaternion.identity);
+            ObjectPoolManager.CreatePooled(this.torpedoPlume, new Vector3(this.currentPosition.x, 1000f, this.currentPosition.z), Quaternion.identity);
             return;
         }
         if (calibre < 8f)
         {
-            global::ObjectPoolManager.CreatePooled(this.splashSmall, new Vector3(this.currentPosition.x, 1000f, this.currentPosition.z), Quaternion.identity);
+            ObjectPoolManager.CreatePooled(this.splashSmall, new Vector3(this.currentPosition.x, 1000f, this.currentPosition.z), Quaternion.identity);
             return;
         }
         if (calibre < 12f)
         {
-            global::ObjectPoolManager.CreatePooled(this.splashMedium, new Vector3(this.currentPosition.x, 1000f, this.currentPosition.z), Quaternion.identity);
+            ObjectPoolManager.CreatePooled(this.splashMedium, new Vector3(this.currentPosition.x, 1000f, this.currentPosition.z), Quaternion.identity);
             return;
         }
-        global::ObjectPoolManager.CreatePooled(this.splashLarge, new Vector3(this.currentPosition.x, 1000f, this.currentPosition.z), Quaternion.identity);
+        ObjectPoolManager.CreatePooled(this.splashLarge, new Vector3(this.currentPosition.x, 1000f, this.currentPosition.z), Quaternion.identity);
     }
 
     private void TorpedoSplash(Vector3 splashlocation)
     {
-        global::ObjectPoolManager.CreatePooled(this.splashSmall, new Vector3(splashlocation.x, 1000f, splashlocation.z), Quaternion.identity);
+        ObjectPoolManager.CreatePooled(this.splashSmall, new Vector3(splashlocation.x, 1000f, splashlocation.z), Quaternion.identity);
     }
 
     public void CreateBlastEffect(Vector3 location)
@@ -575,7 +571,7 @@ public class Projectile : MonoBehaviour
         if (!this.blastzone.expand)
         {
             this.blastzone.expand = true;
-            float target = Vector3.Distance(this.startPosition, base.transform.position);
+            float range = Vector3.Distance(this.startPosition, base.transform.position);
             if (this.cameraFollowObject && this.weaponType == 1)
             {
                 GunSource gunSource = this.firingVessel.gunSource;
@@ -589,21 +585,21 @@ public class Projectile : MonoBehaviour
                 {
                     // Writes at index shotsfired, so the history arrays must be longer than the
                     // current shot count.
-                    gunSource.shotHistory[gunSource.shotsfired] = new Vector3(gunSource.shotHistory[gunSource.shotsfired].x, target, base.transform.position.x);
+                    gunSource.shotHistory[gunSource.shotsfired] = new Vector3(gunSource.shotHistory[gunSource.shotsfired].x, range, base.transform.position.x);
                     gunSource.lastShotXY.x = base.transform.position.x;
                     gunSource.lastShotXY.y = base.transform.position.z;
                     gunSource.positionHistory[gunSource.shotsfired].z = base.transform.position.x;
                     gunSource.positionHistory[gunSource.shotsfired].w = base.transform.position.z;
-                    gunSource.lastShotSolution = new Vector3(gunSource.lastShotSolution.x, gunSource.lastShotSolution.y, target);
+                    gunSource.lastShotSolution = new Vector3(gunSource.lastShotSolution.x, gunSource.lastShotSolution.y, range);
                     return;
                 }
                 if (this.weaponType == 1 && this.whichNavy == GameDataManager.playerNavy)
                 {
-                    float num = base.transform.position.x - this.firingVessel.transform.position.x;
-                    float num2 = base.transform.position.z - this.firingVessel.transform.position.z;
+                    float offsetX = base.transform.position.x - this.firingVessel.transform.position.x;
+                    float offsetZ = base.transform.position.z - this.firingVessel.transform.position.z;
                     if (!this.starShell)
                     {
-                        gunSource.shotHistory[gunSource.shotsfired] = new Vector4(gunSource.shotHistory[gunSource.shotsfired].x, target, num, num2);
+                        gunSource.shotHistory[gunSource.shotsfired] = new Vector4(gunSource.shotHistory[gunSource.shotsfired].x, range, offsetX, offsetZ);
                         gunSource.positionHistory[gunSource.shotsfired].z = base.transform.position.x;
                         gunSource.positionHistory[gunSource.shotsfired].w = base.transform.position.z;
                     }

@@ -294,9 +294,7 @@ public class DynamicCampaign : MonoBehaviour {
 	public int[]	e30d; public int[]	e31d; public int[]	e32d; public int[]	e33d; public int[]	e34d;
 	public int[]	e35d; public int[]	e36d; public int[]	e37d; public int[]	e38d; public int[]	e39d;
 	
-	private
-	
-	void Start()
+	private void Start()
 	{
 		dateTime = new int[]{ 0, 9, 1939 };
 		hasPort[10] = -1; hasPort[22] = -1;
@@ -804,7 +802,7 @@ public class DynamicCampaign : MonoBehaviour {
 						if ( indexcount < 10 ) {
 							if ( playerShipLocations[i] == currentZone && playerShipRepairTime[i] < 1 && playerDatabaseShipData[playerShipClasses[i]].shipDesignation != "SS" ) {	
 								//Add to Scrolllist...
-								ShipRosterObject roster = (ShipRosterObject)ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
+								ShipRosterObject roster = ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
 								activeRosterObjects[indexcount] = roster;
 								roster.shipToggle.data = i;
 								roster.shipIndex = i;
@@ -825,7 +823,7 @@ public class DynamicCampaign : MonoBehaviour {
 					for ( int i = newZoneShips; i < newZoneShips+pConvoyMerchants; i++ ) {
 						if ( indexcount < 10 ) {
 							int randomMerchantIndex = GetConvoyMerchant("player");
-							ShipRosterObject roster = (ShipRosterObject)ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
+							ShipRosterObject roster = ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
 							activeRosterObjects[indexcount] = roster;
 							// For convoy merchants, shipIndex holds a database class index, not a
 							// fleet slot. AutoResolveEncounter relies on the "MS" class text to
@@ -853,7 +851,7 @@ public class DynamicCampaign : MonoBehaviour {
 						if ( indexcount < 10 ) {
 							if ( playerShipLocations[i] == currentZone && playerShipRepairTime[i] < 1 && playerDatabaseShipData[playerShipClasses[i]].shipDesignation == "SS" ) {
 								//Add to Scrolllist...
-								ShipRosterObject roster = (ShipRosterObject)ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
+								ShipRosterObject roster = ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
 								activeRosterObjects[indexcount] = roster;
 								roster.shipToggle.data = i;
 								roster.shipIndex = i;
@@ -1000,7 +998,7 @@ public class DynamicCampaign : MonoBehaviour {
 				if ( i != -1 ) {
 					if ( indexcount < 10) {					
 						if ( enemyShipLocations[i] == currentZone && enemyShipRepairTime[i] < 1 && enemyDatabaseShipData[enemyShipClasses[i]].shipDesignation != "SS" ) {
-							ShipRosterObject roster = (ShipRosterObject)ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
+							ShipRosterObject roster = ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
 							activeCombatRosterObjects[indexcount] = roster;
 							roster.shipToggle2.data = i;
 							roster.shipIndex = i;
@@ -1022,7 +1020,7 @@ public class DynamicCampaign : MonoBehaviour {
 				for ( int i = newZoneShips; i < newZoneShips+eConvoyMerchants; i++ ) {
 					if ( indexcount < 10) {					
 						int randomMerchantIndex = GetConvoyMerchant("enemy");
-						ShipRosterObject roster = (ShipRosterObject)ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
+						ShipRosterObject roster = ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
 						activeCombatRosterObjects[indexcount] = roster;
 						roster.shipIndex = randomMerchantIndex;
 						roster.shipToggle.SetValueChangedDelegate(ShipToggle);
@@ -1043,7 +1041,7 @@ public class DynamicCampaign : MonoBehaviour {
 				if ( i != -1 ) {
 					if ( indexcount < 10 ) {
 						if ( enemyShipLocations[i] == currentZone && enemyShipStatus[i] == 0 && enemyDatabaseShipData[enemyShipClasses[i]].shipDesignation == "SS" ) {
-							ShipRosterObject roster = (ShipRosterObject)ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
+							ShipRosterObject roster = ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
 							activeCombatRosterObjects[indexcount] = roster;
 							roster.shipToggle2.data = i;
 							roster.shipIndex = i;
@@ -1116,7 +1114,7 @@ public class DynamicCampaign : MonoBehaviour {
 				else toCreate = false;
 			}
 			if ( toCreate ) {
-				ShipRosterObject roster = (ShipRosterObject)ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
+				ShipRosterObject roster = ObjectPoolManager.CreatePooled(shiprosterobject.gameObject, transform.position, Quaternion.identity).GetComponent<ShipRosterObject>();
 				activeShipInstancesObjects[i] = roster;
 				roster.shipToggle2.data = i;
 				roster.shipIndex = i;
@@ -1841,8 +1839,8 @@ public class DynamicCampaign : MonoBehaviour {
 		// The war bar fills 20 segments with monthly tonnage over the target (300,000, or 700,000
 		// after Pearl Harbour). Before turn 100 it is also scaled by turn/100. Example: 150,000
 		// tons at turn 50 gives 10 × 0.5 = 5 bars.
-		float scaleValue = (float)playerScore / (float)gamescore * 20;
-		if ( campaignTurn < 100 ) scaleValue *= (float)campaignTurn/100f;
+		float scaleValue = (float)playerScore / gamescore * 20;
+		if ( campaignTurn < 100 ) scaleValue *= campaignTurn/100f;
 		for ( int i = 0; i < 20; i++ ) {
 			if ( i < scaleValue ) warbar.bars[i].SetColor(warbar.colors[1]);
 			else warbar.bars[i].SetColor(warbar.colors[0]);
@@ -1943,8 +1941,8 @@ public class DynamicCampaign : MonoBehaviour {
 			randomShip = Random.Range(0,18);
 			// This maps a roll of 0 to 17 onto the allowed class list. A class is skipped if the
 			// current turn is before its availability turn.
-			int[] juicycritters = new int[]{0,1,2,3,4,5,6,7,8,9,10,11,12,13,14,17,18,19};
-			randomShip = juicycritters[randomShip];
+			int[] buyableClasses = new int[]{0,1,2,3,4,5,6,7,8,9,10,11,12,13,14,17,18,19};
+			randomShip = buyableClasses[randomShip];
 			if ( campaignTurn < uifunctions.database.kmClassAvailability[randomShip] ) randomShip = -1;
 		}
 		if ( randomShip != -1 && randomShip != 15 && randomShip != 16 ) {
@@ -1988,8 +1986,8 @@ public class DynamicCampaign : MonoBehaviour {
 		if ( shipsNumber < limit ) {
 			shipsNumber++;
 			randomShip = Random.Range(0,16);
-			int[] juicycritters = new int[]{15,16,17,18,19,20,21,22,23,24,25,26,27,28,29,37};
-			randomShip = juicycritters[randomShip];
+			int[] buyableClasses = new int[]{15,16,17,18,19,20,21,22,23,24,25,26,27,28,29,37};
+			randomShip = buyableClasses[randomShip];
 			if ( campaignTurn < uifunctions.database.rnClassAvailability[randomShip] ) randomShip = -1;
 		}
 		if ( randomShip != -1 ) {
@@ -2024,8 +2022,8 @@ public class DynamicCampaign : MonoBehaviour {
 		if ( shipsNumber < limit ) {
 			shipsNumber++;
 			randomShip = Random.Range(0,33);
-			int[] juicycritters = new int[]{0,1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,16,17,18,19,20,21,22,23,24,25,26,27,28,29,36,37,38};
-			randomShip = juicycritters[randomShip];
+			int[] buyableClasses = new int[]{0,1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,16,17,18,19,20,21,22,23,24,25,26,27,28,29,36,37,38};
+			randomShip = buyableClasses[randomShip];
 			if ( campaignTurn < uifunctions.database.rnClassAvailability[randomShip] ) randomShip = -1;
 		}
 		if ( randomShip != -1 ) {
@@ -2426,7 +2424,6 @@ public class DynamicCampaign : MonoBehaviour {
 						encounter = true;
 						EventDisplay(i);
 						//Go through whole combat routine and assign damage only to player ships
-						int enemyWarshipsInZone = enemySubmarinesInZone[currentZone];
 						int playerTorpedoes = GetTotalTorps(enemyEncounterShips);
 						string enemyDamageDisplay = "Light";
 						rndEventText.Text = "Unescorted warships attacked by enemy submarine.\n";
@@ -2550,7 +2547,6 @@ public class DynamicCampaign : MonoBehaviour {
 								float weatherfactor = GetWeatherFactor(zoneWeather[i]);
 								float isconvoy = convoyZones[i];
 								float encounterchance = isconvoy + weatherfactor;
-								bool mercencounter = false;
 								// The chance is convoy strength plus weather factor against a roll
 								// from -1 to 20. A convoy of strength 1 in clear weather gives 2,
 								// so about (2 + 1) / 21 ≈ 14%.
@@ -2624,8 +2620,7 @@ public class DynamicCampaign : MonoBehaviour {
 			bool checkraider = false;
 			if ( playerShipClasses[checkship] != -1 && playerDatabaseShipData[playerShipClasses[checkship]].shipDesignation == "HK" ) checkraider = true;
 			if ( playerShipClasses[checkship] != -1 && playerShipRepairTime[checkship] < 1 && !checkraider ) {
-				float aircover = 0f; float coastalcover = 0f; float mincover = 0f;
-				float playeraircover = 0f; 
+				float aircover = 0f;
 				int isplayer = 0;
 				if ( GameDataManager.playerNavy == 0 ) {
 					// Air cover comes in three eras: x before turn 100, y before 300, and z after.
@@ -2690,8 +2685,7 @@ public class DynamicCampaign : MonoBehaviour {
 			bool checkraider = false;
 			if ( enemyShipClasses[checkship] != -1 && enemyDatabaseShipData[enemyShipClasses[checkship]].shipDesignation == "HK" ) checkraider = true;
 			if ( enemyShipClasses[checkship] != -1 && enemyShipRepairTime[checkship] < 1 && !checkraider ) {
-				float aircover = 0f; float coastalcover = 0f; float mincover = 0f;
-				float playeraircover = 0f; 
+				float aircover = 0f;
 				int isplayer = 0;
 				if ( GameDataManager.playerNavy == 0 ) {
 					if ( campaignTurn < 100 ) aircover = uifunctions.database.alliesAirCover[enemyShipLocations[checkship]].x;
@@ -2977,7 +2971,6 @@ public class DynamicCampaign : MonoBehaviour {
 		float aircraftEffect = (playeraircrafteffect + enemyaircrafteffect)*fogbonus*3f;
 		if ( currentweather == 5 || currentweather == 7 ) aircraftEffect /= 2f;
 		if ( Random.value > fogbonus + aircraftEffect ) return -1;
-		int tieresolver = 0;
 		int currentPlayer = GameDataManager.playerNavy;
 		int otherPlayer = 1;
 		if ( currentPlayer == 1 ) otherPlayer = 0;
@@ -3144,19 +3137,19 @@ public class DynamicCampaign : MonoBehaviour {
 			if ( opposingBiggestGun < 9f ) {
 				maxDamage = 1f;
 				if ( opposingTorps == 0 ) sinkingChance = 0f;
-				else if ( opposingSubs > 0 ) { sinkingChance = (float) opposingTorps / 300f; maxDamage = 4f; } //Torps = sinking chance
-				else { sinkingChance = (float) opposingTorps / 500f; maxDamage = 4f; } //Torps = sinking chance
+				else if ( opposingSubs > 0 ) { sinkingChance = opposingTorps / 300f; maxDamage = 4f; } //Torps = sinking chance
+				else { sinkingChance = opposingTorps / 500f; maxDamage = 4f; } //Torps = sinking chance
 			}
 		} else if ( shipdata.shipDesignation == "CA" || shipdata.shipDesignation == "CL" ) {
 			sinkingChance = 0.1f;
 			if ( opposingBiggestGun < 6f ) {
 				maxDamage = 1f;
 				if ( opposingTorps == 0 ) sinkingChance = 0f;
-				else if ( opposingSubs > 0 ) { sinkingChance = (float) opposingTorps / 200f; maxDamage = 4f; } //Torps = sinking chance
-				else { sinkingChance = (float) opposingTorps / 400f; maxDamage = 4f; } //Torps = sinking chance
+				else if ( opposingSubs > 0 ) { sinkingChance = opposingTorps / 200f; maxDamage = 4f; } //Torps = sinking chance
+				else { sinkingChance = opposingTorps / 400f; maxDamage = 4f; } //Torps = sinking chance
 			}
 		} else if ( shipdata.isSubmarine ) {
-			sinkingChance = (float)opposingEscorts / 20f;
+			sinkingChance = opposingEscorts / 20f;
 		}
 		
 		//Buff sinking chances up with more numbers
@@ -3461,11 +3454,11 @@ public class DynamicCampaign : MonoBehaviour {
 			// it. In summer the chance falls with the zone number: zone 10 gives 0.4 - 0.3 = 10%.
 			if ( counter < 20 && zoneWeather[counter] > 3 && CheckSnow(counter) ) {
 				if ( modiefier == -1 ) { //Summer
-					if ( Random.value < 0.4f-(float)counter/100f*3f ) snowtype = 2;
+					if ( Random.value < 0.4f-counter/100f*3f ) snowtype = 2;
 				} else if ( modiefier == 1 ) { //Winter
 					if ( Random.value < 0.2f ) snowtype = 2;
 				} else {
-					if ( Random.value < 0.5f-(float)counter/100f*2f ) snowtype = 2;
+					if ( Random.value < 0.5f-counter/100f*2f ) snowtype = 2;
 				}
 			}
 			zoneWeather[counter] += snowtype;

@@ -1738,8 +1738,8 @@ public class DynamicCampaign : MonoBehaviour {
 						playerShipRepairTime[i] = -campaignTurn;
 						playerShipStatus[i] = 0;
 						//Reset player ship damage stuff
-						int[] shipAmmo = uifunctions.database.GetRosterShipDamage(i, "player");
-						for ( int j = 0; j < shipAmmo.Length; j++ ) shipAmmo[j] = 0;
+						int[] rosterShipDamage = uifunctions.database.GetRosterShipDamage(i, "player");
+						for ( int j = 0; j < rosterShipDamage.Length; j++ ) rosterShipDamage[j] = 0;
 						playerPrimaryAmmo[i] = playerDatabaseShipData[playerShipClasses[i]].primaryAmmo;
 						playerSecondaryAmmo[i] = playerDatabaseShipData[playerShipClasses[i]].secondaryAmmo;
 						playerTorpedoAmmo[i] = playerDatabaseShipData[playerShipClasses[i]].torpedoAmmo;						
@@ -1753,8 +1753,8 @@ public class DynamicCampaign : MonoBehaviour {
 						enemyShipRepairTime[i] = -campaignTurn;
 						enemyShipStatus[i] = 0;
 						//Reset enemy ship damage stuff
-						int[] shipAmmo = uifunctions.database.GetRosterShipDamage(i, "enemy");
-						for ( int j = 0; j < shipAmmo.Length; j++ ) shipAmmo[j] = 0;
+						int[] rosterShipDamage = uifunctions.database.GetRosterShipDamage(i, "enemy");
+						for ( int j = 0; j < rosterShipDamage.Length; j++ ) rosterShipDamage[j] = 0;
 						enemyPrimaryAmmo[i] = enemyDatabaseShipData[enemyShipClasses[i]].primaryAmmo;
 						enemySecondaryAmmo[i] = enemyDatabaseShipData[enemyShipClasses[i]].secondaryAmmo;
 						enemyTorpedoAmmo[i] = enemyDatabaseShipData[enemyShipClasses[i]].torpedoAmmo;						
@@ -2424,25 +2424,25 @@ public class DynamicCampaign : MonoBehaviour {
 						encounter = true;
 						EventDisplay(i);
 						//Go through whole combat routine and assign damage only to player ships
-						int playerTorpedoes = GetTotalTorps(enemyEncounterShips);
+						int enemyTorpedoes = GetTotalTorps(enemyEncounterShips);
 						string enemyDamageDisplay = "Light";
 						rndEventText.Text = "Unescorted warships attacked by enemy submarine.\n";
 						// This subtraction runs on a local that is not read again below.
-						playerTorpedoes -= Random.Range(4,9);
+						enemyTorpedoes -= Random.Range(4,9);
 						int index = randomPShip;
-						DatabaseShipData designation;
-						if ( GameDataManager.playerNavy == 0 ) designation = uifunctions.database.rnDatabaseShipData[playerShipClasses[index]];
-						else designation = uifunctions.database.kmDatabaseShipData[playerShipClasses[index]];
-						if ( designation.isEscort ) enemyDamageDisplay = "Medium";
+						DatabaseShipData shipdata;
+						if ( GameDataManager.playerNavy == 0 ) shipdata = uifunctions.database.rnDatabaseShipData[playerShipClasses[index]];
+						else shipdata = uifunctions.database.kmDatabaseShipData[playerShipClasses[index]];
+						if ( shipdata.isEscort ) enemyDamageDisplay = "Medium";
 						else if ( Random.value < 0.15f ) enemyDamageDisplay = "Medium";
 						if ( Random.value < 0.05f ) enemyDamageDisplay = "Heavy";
-						int[] shipAmmo = uifunctions.database.GetRosterShipDamage(index, "player");
+						int[] rosterShipDamage = uifunctions.database.GetRosterShipDamage(index, "player");
 						// An existing overall damage of 75 or more promotes Light to Medium, and
 						// 150 or more promotes Medium to Heavy. A new hit therefore never reads
 						// lighter than the ship's current state.
-						if ( enemyDamageDisplay == "Light" && shipAmmo[29] > 74 ) enemyDamageDisplay = "Medium";
-						if ( enemyDamageDisplay == "Medium" && shipAmmo[29] > 149 ) enemyDamageDisplay = "Heavy";
-						rndEventText.Text += designation.shipDesignation + " " + designation.instancesInClass[playerShipInstances[index]] + " (" + enemyDamageDisplay + " Damage) ";
+						if ( enemyDamageDisplay == "Light" && rosterShipDamage[29] > 74 ) enemyDamageDisplay = "Medium";
+						if ( enemyDamageDisplay == "Medium" && rosterShipDamage[29] > 149 ) enemyDamageDisplay = "Heavy";
+						rndEventText.Text += shipdata.shipDesignation + " " + shipdata.instancesInClass[playerShipInstances[index]] + " (" + enemyDamageDisplay + " Damage) ";
 						randomEventMaterial.SetTexture("_MainTex",(Texture)Resources.Load("background/event_torpedo_attack"));						
 						AssignEventDamage( index, enemyDamageDisplay, "player");
 						return true;
@@ -2645,9 +2645,9 @@ public class DynamicCampaign : MonoBehaviour {
 						if ( numberofbombs == 3 ) enemyDamageDisplay = "Medium";
 						if ( numberofbombs == 4 ) enemyDamageDisplay = "Medium";
 						if ( numberofbombs == 5 ) enemyDamageDisplay = "Heavy";
-						int[] shipAmmo = uifunctions.database.GetRosterShipDamage(checkship, "player");
-						if ( enemyDamageDisplay == "Light" && shipAmmo[29] > 74 ) enemyDamageDisplay = "Medium";
-						if ( enemyDamageDisplay == "Medium" && shipAmmo[29] > 149 ) enemyDamageDisplay = "Heavy";
+						int[] rosterShipDamage = uifunctions.database.GetRosterShipDamage(checkship, "player");
+						if ( enemyDamageDisplay == "Light" && rosterShipDamage[29] > 74 ) enemyDamageDisplay = "Medium";
+						if ( enemyDamageDisplay == "Medium" && rosterShipDamage[29] > 149 ) enemyDamageDisplay = "Heavy";
 						string s = playerDatabaseShipData[playerShipClasses[checkship]].shipDesignation;
 						if ( s == "SS" ) {
 							if ( GameDataManager.playerNavy == 1 ) randomEventMaterial.SetTexture("_MainTex",(Texture)Resources.Load("background/event_surface_suprise"));
@@ -2706,9 +2706,9 @@ public class DynamicCampaign : MonoBehaviour {
 						if ( numberofbombs == 3 ) enemyDamageDisplay = "Medium";
 						if ( numberofbombs == 4 ) enemyDamageDisplay = "Medium";
 						if ( numberofbombs == 5 ) enemyDamageDisplay = "Heavy";
-						int[] shipAmmo = uifunctions.database.GetRosterShipDamage(checkship, "enemy");
-						if ( enemyDamageDisplay == "Light" && shipAmmo[29] > 74 ) enemyDamageDisplay = "Medium";
-						if ( enemyDamageDisplay == "Medium" && shipAmmo[29] > 149 ) enemyDamageDisplay = "Heavy";
+						int[] rosterShipDamage = uifunctions.database.GetRosterShipDamage(checkship, "enemy");
+						if ( enemyDamageDisplay == "Light" && rosterShipDamage[29] > 74 ) enemyDamageDisplay = "Medium";
+						if ( enemyDamageDisplay == "Medium" && rosterShipDamage[29] > 149 ) enemyDamageDisplay = "Heavy";
 						string s = enemyDatabaseShipData[enemyShipClasses[checkship]].shipDesignation;
 						if ( s == "SS" ) {
 							if ( GameDataManager.playerNavy == 1 ) randomEventMaterial.SetTexture("_MainTex",(Texture)Resources.Load("background/event_surface_suprise"));
@@ -2817,25 +2817,25 @@ public class DynamicCampaign : MonoBehaviour {
 		// and 160 as Heavy. Existing higher damage is never reduced.
 		if ( damageDisplay == string.Empty ) return;
 		float splashDamage = 0.05f;
-		int[] shipAmmo = uifunctions.database.GetRosterShipDamage(shipHit, faction);
+		int[] rosterShipDamage = uifunctions.database.GetRosterShipDamage(shipHit, faction);
 		if ( damageDisplay == "Light" ) {
-			if ( shipAmmo[29] < 75 ) shipAmmo[29] = 70;
+			if ( rosterShipDamage[29] < 75 ) rosterShipDamage[29] = 70;
 		}
 		else if ( damageDisplay == "Medium" ) {
 			splashDamage = 0.10f;
-			if ( shipAmmo[29] < 150 ) shipAmmo[29] = 140;
+			if ( rosterShipDamage[29] < 150 ) rosterShipDamage[29] = 140;
 		}
 		else {
 			splashDamage = 0.15f;
-			if ( shipAmmo[29] < 170 ) shipAmmo[29] = 160;
+			if ( rosterShipDamage[29] < 170 ) rosterShipDamage[29] = 160;
 		}
 		// Each of entries 10 to 27 is knocked to -10 with the splash chance of 5%, 10% or 15%.
 		// Entry 27 also gets 0 to 30 added back when hit. Entry 29 is the overall damage total
 		// read by GetDamageName.
 		for ( int j = 10; j < 28; j++ ) {
 			if ( UnityEngine.Random.value < splashDamage ) { 
-				shipAmmo[j] = -10;
-				if ( j == 27 ) shipAmmo[27] += UnityEngine.Random.Range(0,31);
+				rosterShipDamage[j] = -10;
+				if ( j == 27 ) rosterShipDamage[27] += UnityEngine.Random.Range(0,31);
 			}
 		}
 	}
